@@ -15,7 +15,7 @@ namespace Lorronex.Vs.Php.Wizards
 		public NewClassWizard() { }
 		
 		public void Execute(object Application, 
-			int hwndOwner, 
+			IntPtr hwndOwner, 
 			ref object[] ContextParams, 
 			ref object[] CustomParams, 
 			ref wizardResult retval)

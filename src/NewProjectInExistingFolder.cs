@@ -14,7 +14,7 @@ namespace Lorronex.Vs.Php.Wizards
 	{
 		public NewProjectInExistingFolder() { }
 		
-		public void Execute(Object Application, int hwndOwner,
+		public void Execute(Object Application, IntPtr hwndOwner,
 			ref Object[] ContextParams, ref Object[] CustomParams,
 			ref wizardResult retval)
 		{
