@@ -31,7 +31,8 @@ namespace Lorronex.Vs.Php.Wizards
 			INewClassWizard wizard = null;
 			
 			// A null first custom parameter selects the built-in simple class dialog. Otherwise it
-			// is read as a type name, and that type must implement INewClassWizard.
+			// is read as a type name, assembly-qualified for a type from another assembly, and that
+			// type must implement INewClassWizard.
 			if (TemplatePath == null)
 			{
 				wizard = new NewSimplePhpClassDialog();
@@ -39,7 +40,15 @@ namespace Lorronex.Vs.Php.Wizards
 			else
 			{
 				Type type = Type.GetType((string) TemplatePath);
-				object o = type.Assembly.CreateInstance((string) TemplatePath);
+				
+				if (type == null)
+				{
+					MessageBox.Show("Class wizard " + TemplatePath + " not found", "VS.Php", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					retval = wizardResult.wizardResultFailure;
+					return;
+				}
+				
+				object o = Activator.CreateInstance(type);
 				wizard = (INewClassWizard) o;
 			}
 			

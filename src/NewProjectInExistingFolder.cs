@@ -36,6 +36,7 @@ namespace Lorronex.Vs.Php.Wizards
 				projectName = projectName + ((projectName.EndsWith(".phpproj") == true) ? "" : ".phpproj");
 				
 				string destination = dialog.Path + "\\" + projectName;
+				bool ignoreWritten = false;
 				
 				try
 				{
@@ -48,6 +49,7 @@ namespace Lorronex.Vs.Php.Wizards
 						MessageBox.Show("A project with the same name already exists in this folder.", "VS.Php", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						applicationObject.Solution.Close(false);
 						retval = wizardResult.wizardResultFailure;
+						dialog.Dispose();
 						return;
 					}
 				
@@ -55,7 +57,8 @@ namespace Lorronex.Vs.Php.Wizards
 						Registry.LocalMachine.OpenSubKey("Software\\Lorronex.Software\\VS.Php for Visual Studio .Net 2003");
 					
 					// The install folder locates the empty project template used below.
-					string RootDir = (string) hklm.GetValue("InstallDir");
+					string RootDir = (hklm == null) ? null : (string) hklm.GetValue("InstallDir");
+					if (hklm != null) hklm.Close();
 					
 					if (RootDir == null || RootDir.Length == 0)
 					{
@@ -63,6 +66,7 @@ namespace Lorronex.Vs.Php.Wizards
 							"Project can not be created.", "VS.Php", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						applicationObject.Solution.Close(false);
 						retval = wizardResult.wizardResultFailure;
+						dialog.Dispose();
 						return;
 					}
 					
@@ -83,6 +87,7 @@ namespace Lorronex.Vs.Php.Wizards
 							FileInfo fi2 = new FileInfo(dialog.Path + "\\.vsphpignore");
 					
 							if (fi2.Exists == true) fi2.Delete();
+							ignoreWritten = true;
 				
 							StreamWriter sw = fi2.CreateText(); 
 							sw.Write(ignorePaths);
@@ -102,8 +107,8 @@ namespace Lorronex.Vs.Php.Wizards
 				}
 				catch (Exception ex)
 				{
-					// Any failure rolls back by deleting the project file and the ignore file, so
-					// a retry does not stop at the "already exists" check.
+					// Any failure rolls back by deleting the project file and the ignore file that
+					// this run wrote, so a retry does not stop at the "already exists" check.
 					applicationObject.Solution.Close(false);
 					FileInfo fi = new FileInfo(destination);
 					
@@ -111,7 +116,7 @@ namespace Lorronex.Vs.Php.Wizards
 					
 					FileInfo fi2 = new FileInfo(dialog.Path + "\\.vsphpignore");
 					
-					if (fi2.Exists == true) fi2.Delete();
+					if (ignoreWritten == true && fi2.Exists == true) fi2.Delete();
 					
 					MessageBox.Show("Fail to create project.\r\n\r\n" + ex.Message, "VS.Php", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					retval = wizardResult.wizardResultFailure;
@@ -121,6 +126,8 @@ namespace Lorronex.Vs.Php.Wizards
 			{
 				retval = wizardResult.wizardResultCancel;
 			}
+			
+			dialog.Dispose();
 		}
 	}
 }

@@ -88,6 +88,7 @@ namespace Wizards.Tests
 		[Theory]
 		[InlineData(null)]
 		[InlineData("Lorronex.Vs.Php.Wizards.NewSimplePhpClassDialog")]
+		[InlineData("Lorronex.Vs.Php.Wizards.NewSimplePhpClassDialog, Wizards")]
 		public void NewClassIsWrittenAddedAndOpened(string typeName)
 		{
 			string file = Path.Combine(folder, "Foo.php");
@@ -105,6 +106,13 @@ namespace Wizards.Tests
 			Assert.Equal("old", File.ReadAllText(file));
 			Assert.Equal(new[] { "File " + file + " already exists" }, messages);
 			Assert.Empty(output.ToString());
+		}
+
+		[Fact]
+		public void UnknownClassWizardIsRefused()
+		{
+			Assert.Equal(wizardResult.wizardResultFailure, NewClass("Other.Wizard", Message()));
+			Assert.Equal(new[] { "Class wizard Other.Wizard not found" }, messages);
 		}
 
 		[Fact]
@@ -201,7 +209,7 @@ namespace Wizards.Tests
 			Assert.Equal(wizardResult.wizardResultFailure, NewProject("site", PickFolder(folder), Finish(), Message()));
 			Assert.StartsWith("Fail to create project.", Assert.Single(messages));
 			Assert.EndsWith("Solution.Close(False)\n", output.ToString());
-			Assert.Empty(Directory.GetFileSystemEntries(folder));
+			Assert.Equal("old", File.ReadAllText(Assert.Single(Directory.GetFileSystemEntries(folder))));
 		}
 
 		[Fact]
