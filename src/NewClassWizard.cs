@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using EnvDTE;
 using Microsoft.Win32;
 using System.Windows.Forms;
-using Lorronex.Vs.Php.Wizards;
 
 namespace Lorronex.Vs.Php.Wizards
 {
@@ -25,7 +24,7 @@ namespace Lorronex.Vs.Php.Wizards
 			string projRoot = (string) ContextParams[3];
 			
 			// Wizard Args
-			object TemplatePath = CustomParams[0];
+			string wizardTypeName = (string) CustomParams[0];
 			
 			// Create Class wizard
 			INewClassWizard wizard = null;
@@ -33,23 +32,22 @@ namespace Lorronex.Vs.Php.Wizards
 			// A null first custom parameter selects the built-in simple class dialog. Otherwise it
 			// is read as a type name, assembly-qualified for a type from another assembly, and that
 			// type must implement INewClassWizard.
-			if (TemplatePath == null)
+			if (wizardTypeName == null)
 			{
 				wizard = new NewSimplePhpClassDialog();
 			}
 			else
 			{
-				Type type = Type.GetType((string) TemplatePath);
+				Type type = Type.GetType(wizardTypeName);
 				
 				if (type == null)
 				{
-					MessageBox.Show("Class wizard " + TemplatePath + " not found", "VS.Php", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show("Class wizard " + wizardTypeName + " not found", "VS.Php", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					retval = wizardResult.wizardResultFailure;
 					return;
 				}
 				
-				object o = Activator.CreateInstance(type);
-				wizard = (INewClassWizard) o;
+				wizard = (INewClassWizard) Activator.CreateInstance(type);
 			}
 			
 			// Show Create New Class Dialog
