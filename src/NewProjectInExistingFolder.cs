@@ -18,9 +18,6 @@ namespace Lorronex.Vs.Php.Wizards
 			ref Object[] ContextParams, ref Object[] CustomParams,
 			ref wizardResult retval)
 		{
-			// 3
-			string projectRootDir = (string)ContextParams[3];
-			
 			// The folder dialog runs before anything is created, so cancelling it leaves the disk
 			// untouched.
 			NewProjectInExistingFolderWizard dialog = new NewProjectInExistingFolderWizard();
@@ -29,7 +26,6 @@ namespace Lorronex.Vs.Php.Wizards
 			{
 				DTE applicationObject = (DTE)Application;
 				
-				// 1
 				string projectName = (string) ContextParams[1];
 				// The extension is appended only when missing: "site" becomes "site.phpproj", and
 				// "site.phpproj" stays as is.
