@@ -268,11 +268,11 @@ namespace Lorronex.Vs.Php.Wizards
 			{
 				System.Text.StringBuilder sb = new System.Text.StringBuilder();
 				
-				foreach (string Path in ignoreDirs)
+				foreach (string ignoreDir in ignoreDirs)
 				{
 					// One name per line with CRLF, including after the last: "cache" and "logs"
 					// give "cache\r\nlogs\r\n".
-					sb.Append(Path + "\r\n");
+					sb.Append(ignoreDir + "\r\n");
 				}
 				
 				return sb.ToString();
